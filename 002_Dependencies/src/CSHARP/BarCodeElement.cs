@@ -1,0 +1,312 @@
+using System;
+using System.Xml;
+using System.Xml.XPath;
+using System.IO;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using System.Runtime.InteropServices;
+using Word = Microsoft.Office.Interop.Word;
+using System.Reflection;
+using System.Drawing.Imaging;
+
+namespace SmartBarEngine
+{
+	public partial class BarCodeElement : IDisposable
+	{
+		public const string C_SMARTBARNAMESPACE = "urn:peltefen.cz:schemas:solutions:SmartBar:BarCodeData";	
+	
+		string m_strEncoding;
+		string m_strValue;
+		string m_strRenderValue;
+		decimal m_mWidthUnit;
+		decimal m_mUnitCount;
+		decimal m_mHeight;
+		bool m_bShowText;
+		bool m_bNeedsRedraw;
+
+		Word.XMLNode m_containingNode;
+
+		public BarCodeElement(Word.XMLNode nd) : this()
+		{
+			m_containingNode = nd;
+			this.XmlData = nd.get_XML(true);
+		}
+
+		private BarCodeElement()
+		{
+			this.m_bNeedsRedraw = true;
+			this.m_mWidthUnit = new decimal(3, 0, 0, false, (byte)2);
+			this.m_mHeight = new decimal(1);
+			this.m_mUnitCount = new decimal(0);
+			this.m_bShowText = true;
+		}
+
+		string XmlData
+		{
+			get
+			{
+				XmlDocument doc = new XmlDocument() ;
+				XmlElement el = doc.CreateElement("BarCode", C_SMARTBARNAMESPACE);
+				doc.AppendChild(el);
+
+				el.SetAttribute("value", this.m_strValue);
+				el.SetAttribute("codetype", this.m_strEncoding);
+				el.SetAttribute("unit_width", XmlConvert.ToString(m_mWidthUnit));
+				el.SetAttribute("unit_count", XmlConvert.ToString(m_mUnitCount));
+				el.SetAttribute("height", XmlConvert.ToString(m_mHeight));
+				el.SetAttribute("show_text", XmlConvert.ToString(m_bShowText));
+				el.SetAttribute("image_valid", XmlConvert.ToString(!m_bNeedsRedraw ));
+		
+				return doc.OuterXml;
+			}
+
+			set
+			{
+				try
+				{
+					XmlDocument doc = new XmlDocument() ;
+					doc.LoadXml(value);
+
+					XmlNamespaceManager xmlnsmgr = new XmlNamespaceManager(doc.NameTable);
+					xmlnsmgr.AddNamespace("sb", BarCodeElement.C_SMARTBARNAMESPACE);
+					XmlElement el = doc.SelectSingleNode("sb:BarCode", xmlnsmgr) as XmlElement;
+					if(el == null)
+					{
+						throw new ApplicationException("No SmartBar data in XML");
+					}
+
+					string sVal;
+					sVal = el.GetAttribute("value");
+					this.m_strValue = sVal;
+					this.m_strRenderValue = sVal;
+
+					sVal = el.GetAttribute("codetype");
+					this.m_strEncoding = sVal;
+
+					sVal = el.GetAttribute("unit_width");
+					this.m_mWidthUnit = (sVal.Length > 0) ? XmlConvert.ToDecimal(sVal) : new decimal(5, 0, 0, false, (byte)2);
+
+					sVal = el.GetAttribute("unit_count");
+					this.m_mUnitCount = (sVal.Length > 0) ? (decimal)XmlConvert.ToInt32(sVal) : (decimal)0;
+
+					sVal = el.GetAttribute("height");
+					this.m_mHeight = (sVal.Length > 0) ? XmlConvert.ToDecimal(sVal) : new decimal(10, 0, 0, false, (byte)1);
+
+					sVal = el.GetAttribute("image_valid");
+					this.m_bNeedsRedraw = (sVal.Length > 0) ? !XmlConvert.ToBoolean(sVal) : true;
+
+					sVal = el.GetAttribute("show_text");
+					this.m_bShowText = (sVal.Length > 0) ? XmlConvert.ToBoolean(sVal) : true;
+				}
+				catch(Exception e)
+				{
+					throw new ApplicationException("Reading SmartBar data failed", e);
+				}
+			}
+		}
+
+		public string Value 
+		{ 
+			get {return this.m_strValue;}
+			set 
+			{
+				this.m_strValue = value;
+				this.m_strRenderValue = value;
+				this.m_bNeedsRedraw = true;
+			}
+		}
+
+		public string RenderValue { get {return this.m_strRenderValue;} }
+		internal void SetRenderValue(string strValue)
+		{
+			this.m_strRenderValue = strValue;
+		}
+
+		public string CodeType 
+		{ 
+			get {return this.m_strEncoding;}
+			set 
+			{
+				this.m_strEncoding = value;
+				this.m_bNeedsRedraw = true;
+			}
+		}
+
+		public decimal Width 
+		{ 
+			get {return this.m_mWidthUnit * this.m_mUnitCount;}
+			set 
+			{
+				decimal mWidth = value;
+				if(this.m_mUnitCount > (decimal)0)
+				{
+					this.m_mWidthUnit = mWidth / this.m_mUnitCount;
+				}
+				else
+				{
+					this.m_mUnitCount =(decimal)Convert.ToInt32(Math.Round(mWidth / this.m_mWidthUnit ));
+				}
+				this.m_bNeedsRedraw = true;
+			}
+		}
+
+		public decimal Height 
+		{ 
+			get {return this.m_mHeight;}
+			set 
+			{
+				this.m_mHeight = value;
+				this.m_bNeedsRedraw = true;
+			}
+		}
+		
+		public bool IsImageInvalid { get {return this.m_bNeedsRedraw;} }
+
+		public bool ShowText
+		{
+			get {return this.m_bShowText;}
+			set 
+			{
+				this.m_bShowText = value;
+				this.m_bNeedsRedraw = true;
+			}
+		}
+
+		public Word.XMLNode ContainingNode { get { return this.m_containingNode;} }
+
+		public void InvalidateImage()
+		{
+			this.m_bNeedsRedraw = true;
+		}
+
+		public static BarCodeElement InsertNewBarCodeElement(Word.Range rg)
+		{
+			object oMissing = System.Reflection.Missing.Value;
+			BarCodeElement bec = new BarCodeElement();
+
+			Word.Range rgWork = rg.Duplicate;
+			for(;;)
+			{
+				if(rgWork.Start == rgWork.End)
+					break;
+				string text = rgWork.Text;
+				if(text == null || text.Length == 0)
+					break;
+				char c = text[text.Length - 1];
+				if(!char.IsControl(c) && !char.IsWhiteSpace(c))
+					break;
+				rgWork.SetRange(rgWork.Start, rgWork.End - 1);
+			}
+
+			string strText = rgWork.Text;
+			bec.Value = (strText != null && strText.Length > 0) ? strText : "";
+			bec.CodeType = getDefaultCodeType();
+			if(rgWork.Start < rgWork.End)
+				rgWork.Delete(ref oMissing, ref oMissing);
+
+			rgWork.InsertXML(bec.XmlData, ref oMissing);
+			
+			bec.m_containingNode = rgWork.XMLNodes[1];
+			return bec;
+		}
+
+		public static string getDefaultCodeType()
+		{
+			RegistryKey rk = Application.UserAppDataRegistry;
+			string strDefCode = rk.GetValue(SmartBarApp.C_REGNAME_DEFAULTCODETYPE) as string;
+			if(strDefCode == null || strDefCode.Length == 0)
+				strDefCode = "39";			// default Code 3 of 9
+			rk.Close();
+			
+			return strDefCode;
+		}
+
+		public void SelectRange()
+		{
+			this.m_containingNode.Range.Select();
+		}
+
+		public void UpdateDocumentData()
+		{
+			if(this.m_containingNode != null)
+			{
+				setAttribute(this.m_containingNode, "value", this.m_strValue);
+				setAttribute(this.m_containingNode, "codetype", this.m_strEncoding);
+				setAttribute(this.m_containingNode, "unit_width", XmlConvert.ToString(m_mWidthUnit));
+				setAttribute(this.m_containingNode, "unit_count", XmlConvert.ToString(m_mUnitCount));
+				setAttribute(this.m_containingNode, "height", XmlConvert.ToString(m_mHeight));
+				setAttribute(this.m_containingNode, "image_valid", XmlConvert.ToString(!m_bNeedsRedraw ));
+				setAttribute(this.m_containingNode, "show_text", XmlConvert.ToString(m_bShowText));
+			}
+		}
+
+		private void setAttribute(Word.XMLNode nd, string strAttribName, string strValue)
+		{
+			Word.XMLNodes nds = nd.SelectNodes("@" + strAttribName, "", true);
+			if(nds.Count == 1)
+			{
+				nds[1].NodeValue = strValue;
+			}
+			else
+			{
+				object objmissing = null;
+				nd.Attributes.Add(strAttribName, C_SMARTBARNAMESPACE, ref objmissing);
+			}
+		}
+
+		public void RegenDocumentImage()
+		{	
+			object objMissing = System.Reflection.Missing.Value; 
+			object objFalse = System.Reflection.Missing.Value; 
+			object objtrue = System.Reflection.Missing.Value; 
+			object oMissing = System.Reflection.Missing.Value;
+
+			Word.Range rgBar = this.m_containingNode.Range;
+
+			// remove old annotation and comments
+			foreach(Word.Comment cm in this.m_containingNode.Range.Document.Comments)
+			{
+				if(cm.Range.InRange(rgBar))
+					cm.Delete();
+			}
+
+			// remove old images
+			foreach(Word.InlineShape sh in rgBar.InlineShapes)
+				sh.Delete();
+
+			// delete old text
+			if(rgBar.End - rgBar.Start > 0)
+				rgBar.Delete(ref oMissing, ref oMissing);
+
+			string strClipInfo;
+			string strFile = BarCodeElement.CreateBarcodeImage(out strClipInfo);
+
+			rgBar.InlineShapes.AddPicture(strFile, ref objFalse, ref objtrue, ref objMissing);
+			File.Delete(strFile);
+
+			if(strClipInfo != null && strClipInfo.Length > 0) 
+			{
+				object oclip = (object)strClipInfo;
+				this.m_containingNode.Range.Document.Comments.Add(this.m_containingNode.Range, ref oclip);
+			}
+
+			this.m_bNeedsRedraw = false;
+			this.UpdateDocumentData();
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+		}
+
+		protected void Dispose(bool bDisposing)
+		{
+			if(bDisposing)
+			{
+				System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_containingNode);
+				this.m_containingNode = null;
+				GC.SuppressFinalize(this);
+			}
+		}
+	};
+}
