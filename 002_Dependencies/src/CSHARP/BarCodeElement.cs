@@ -7,7 +7,11 @@ using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using Word = Microsoft.Office.Interop.Word;
 using System.Reflection;
+using System.Drawing;
 using System.Drawing.Imaging;
+using System.Drawing.Text;
+using SmartBarEngine.CodeCreators;
+using SmartBarEngine.GraphicsElement;
 
 namespace SmartBarEngine
 {
@@ -279,7 +283,7 @@ namespace SmartBarEngine
 				rgBar.Delete(ref oMissing, ref oMissing);
 
 			string strClipInfo;
-			string strFile = BarCodeElement.CreateBarcodeImage(out strClipInfo);
+			string strFile = this.CreateBarcodeImage(out strClipInfo);
 
 			rgBar.InlineShapes.AddPicture(strFile, ref objFalse, ref objtrue, ref objMissing);
 			File.Delete(strFile);
@@ -292,6 +296,166 @@ namespace SmartBarEngine
 
 			this.m_bNeedsRedraw = false;
 			this.UpdateDocumentData();
+		}
+
+		const int C_PIXELS_PER_UNIT = 3;
+		const int C_TEXT_UNITS = 10;		// height of the text under the bars
+
+		static IBarCodeGraphicCreator GetCodeCreator(string strCodeType)
+		{
+			switch(strCodeType)
+			{
+				case "39":
+				case "39c":
+				case "39e":
+				case "39ec":
+					return new Creator39(strCodeType);
+				case "128":
+					return new Creator128(strCodeType);
+				case "ean13":
+					return new CreatorEAN13(strCodeType);
+				case "ean8":
+					return new CreatorEAN8(strCodeType);
+			}
+			throw new ApplicationException(string.Format("Invalid code type '{0}'", strCodeType));
+		}
+
+		/// <summary>
+		/// Draws the code of RenderValue into a new PNG file, unit_width x unit_count cm wide and height cm high;
+		/// returns its path. A value that the code type cannot encode draws the creator's default value,
+		/// and strClipInfo tells why.
+		/// </summary>
+		public string CreateBarcodeImage(out string strClipInfo)
+		{
+			IBarCodeGraphicCreator creator = GetCodeCreator(this.m_strEncoding);
+			BarCodeGraphicsData data = creator.TranslateCodeIntoGraphics(this.m_strRenderValue);
+			strClipInfo = "";
+			if(!data.bCodeValid)
+			{
+				strClipInfo = data.strErrDescription;
+				data = creator.TranslateCodeIntoGraphics(creator.DefaultValue);
+			}
+
+			// x of each glyph's left edge, in units; the last one is the code's width
+			int[] rgX = new int[data.rgBarCodeWord.Length + 1];
+			for(int i = 0; i < data.rgBarCodeWord.Length; i++)
+				rgX[i + 1] = rgX[i] + data.rgAlphabet[data.rgBarCodeWord[i]].nRelWidth;
+			this.m_mUnitCount = rgX[data.rgBarCodeWord.Length];
+
+			int nWidth = rgX[data.rgBarCodeWord.Length] * C_PIXELS_PER_UNIT;
+			int nHeight = Math.Max(1, (int)Math.Round(this.m_mHeight / this.m_mWidthUnit * C_PIXELS_PER_UNIT));
+			bool bText = this.m_bShowText && data.rgTextBlocks != null;
+			int nBarsHeight = bText ? nHeight - Math.Min(C_TEXT_UNITS * C_PIXELS_PER_UNIT, nHeight / 3) : nHeight;
+
+			using(Bitmap bmp = new Bitmap(nWidth, nHeight))
+			using(Graphics g = Graphics.FromImage(bmp))
+			{
+				bmp.SetResolution((float)(nWidth * 2.54m / this.Width), (float)(nHeight * 2.54m / this.m_mHeight));
+				g.Clear(Color.White);
+
+				// the bars give way to the text: all of them, or those of the masked areas where the code has them
+				bool[] rgMasked = new bool[data.rgBarCodeWord.Length];
+				for(int i = 0; i < rgMasked.Length; i++)
+					rgMasked[i] = bText && data.rgMaskedArea == null;
+				if(bText && data.rgMaskedArea != null)
+				{
+					foreach(BarCodeMaskedArea area in data.rgMaskedArea)
+						for(int i = area.startBar; i < area.startBar + area.barCount; i++)
+							rgMasked[i] = true;
+				}
+				for(int i = 0; i < data.rgBarCodeWord.Length; i++)
+				{
+					BarCodeGraphicsGlyph glyph = data.rgAlphabet[data.rgBarCodeWord[i]];
+					if(glyph.bBlack)
+						g.FillRectangle(Brushes.Black, rgX[i] * C_PIXELS_PER_UNIT, 0, glyph.nRelWidth * C_PIXELS_PER_UNIT, rgMasked[i] ? nBarsHeight : nHeight);
+				}
+
+				if(bText)
+				{
+					g.TextRenderingHint = TextRenderingHint.AntiAlias;
+					for(int i = 0; i < data.rgTextBlocks.Length; i++)
+					{
+						int nLeft = 0, nRight = nWidth;
+						if(data.rgTextBlocks[i].Pos == BarCodeTextElementPosition.PosInMaskedArea)
+						{
+							BarCodeMaskedArea area = data.rgMaskedArea[i];
+							nLeft = rgX[area.startBar] * C_PIXELS_PER_UNIT;
+							nRight = rgX[area.startBar + area.barCount] * C_PIXELS_PER_UNIT;
+						}
+						drawText(g, data.rgTextBlocks[i].strText, new RectangleF(nLeft, nBarsHeight, nRight - nLeft, nHeight - nBarsHeight));
+					}
+				}
+
+				string strFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
+				savePng(bmp, strFile);
+				return strFile;
+			}
+		}
+
+		// PNG keeps the resolution in its pHYs chunk, which libgdiplus (Mono) does not write: it is written here
+		static void savePng(Bitmap bmp, string strFile)
+		{
+			MemoryStream ms = new MemoryStream();
+			bmp.Save(ms, ImageFormat.Png);
+			byte[] png = ms.ToArray();
+
+			byte[] phys = new byte[21];
+			phys[3] = 9;
+			System.Text.Encoding.ASCII.GetBytes("pHYs", 0, 4, phys, 4);
+			putUInt32(phys, 8, (uint)Math.Round(bmp.HorizontalResolution / 0.0254));
+			putUInt32(phys, 12, (uint)Math.Round(bmp.VerticalResolution / 0.0254));
+			phys[16] = 1;		// per metre
+			putUInt32(phys, 17, crc32(phys, 4, 13));
+
+			using(FileStream fs = File.Create(strFile))
+			{
+				fs.Write(png, 0, 33);		// signature and IHDR
+				fs.Write(phys, 0, phys.Length);
+				for(int i = 33; i < png.Length; )
+				{
+					int nChunk = (int)(((uint)png[i] << 24) | ((uint)png[i + 1] << 16) | ((uint)png[i + 2] << 8) | png[i + 3]) + 12;
+					if(System.Text.Encoding.ASCII.GetString(png, i + 4, 4) != "pHYs")
+						fs.Write(png, i, nChunk);
+					i += nChunk;
+				}
+			}
+		}
+
+		static void putUInt32(byte[] rg, int offset, uint n)
+		{
+			for(int i = 0; i < 4; i++)
+				rg[offset + i] = (byte)(n >> (24 - 8 * i));
+		}
+
+		static uint crc32(byte[] rg, int offset, int count)
+		{
+			uint c = 0xFFFFFFFF;
+			for(int i = offset; i < offset + count; i++)
+			{
+				c ^= rg[i];
+				for(int k = 0; k < 8; k++)
+					c = ((c & 1) != 0) ? (0xEDB88320 ^ (c >> 1)) : (c >> 1);
+			}
+			return ~c;
+		}
+
+		// the text centred in the box, made smaller where it would not fit
+		static void drawText(Graphics g, string strText, RectangleF rc)
+		{
+			float fSize = rc.Height * 0.9f;
+			using(Font fnt = new Font(FontFamily.GenericSansSerif, fSize, GraphicsUnit.Pixel))
+			{
+				SizeF sz = g.MeasureString(strText, fnt);
+				if(sz.Width > rc.Width)
+					fSize = fSize * rc.Width / sz.Width;
+			}
+			using(Font fnt = new Font(FontFamily.GenericSansSerif, Math.Max(fSize, 1f), GraphicsUnit.Pixel))
+			using(StringFormat sf = new StringFormat())
+			{
+				sf.Alignment = StringAlignment.Center;
+				sf.LineAlignment = StringAlignment.Center;
+				g.DrawString(strText, fnt, Brushes.Black, rc, sf);
+			}
 		}
 
 		public void Dispose()

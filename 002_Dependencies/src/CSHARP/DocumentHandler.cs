@@ -30,6 +30,14 @@ namespace SmartBarEngine
 
 		#region ISmartDocument Members
 
+		public void SmartDocInitialize(string ApplicationName, object Document, string SolutionPath, string SolutionRegKeyRoot)
+		{
+			m_doc = Document as Word.Document;
+			m_app = m_doc.Application;
+			m_app.XMLSelectionChange += new Word.ApplicationEvents4_XMLSelectionChangeEventHandler(WordApp_XMLSelectionChange);
+			m_app.DocumentBeforeClose += new Word.ApplicationEvents4_DocumentBeforeCloseEventHandler(WordApp_DocumentBeforeClose);
+		}
+
 		public int SmartDocXmlTypeCount
 		{
 			get {return 1;}

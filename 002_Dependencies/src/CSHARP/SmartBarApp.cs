@@ -38,6 +38,30 @@ namespace SmartBarEngine
 		internal Regex ReFieldExpression { get {return m_reField;} }
 
 		#region Init and Clean-up
+		public void Init()
+		{
+			object oMissing = System.Reflection.Missing.Value;
+
+			Office.CommandBar cbStandard = m_application.CommandBars["Standard"];
+			m_ctlCreateBar = (Office.CommandBarButton)cbStandard.Controls.Add(Office.MsoControlType.msoControlButton, oMissing, oMissing, oMissing, true);
+			m_ctlCreateBar.Caption = "Čárový kód";
+			try
+			{
+				m_ctlCreateBar.Picture = (stdole.IPictureDisp)AxHelper.LoadBitmapFromResource("SmartBar.bmp");
+			}
+			catch(NotImplementedException)
+			{
+				// no OLE pictures on this host: the button keeps its caption
+			}
+			m_ctlCreateBar.Click += new Office._CommandBarButtonEvents_ClickEventHandler(OnCommand_CreateBarcode);
+
+			Word.ApplicationEvents4_Event appEvents = m_application;
+			appEvents.XMLSelectionChange += new Word.ApplicationEvents4_XMLSelectionChangeEventHandler(OnApplication_XMLSelectionChange);
+			appEvents.MailMergeBeforeRecordMerge += new Word.ApplicationEvents4_MailMergeBeforeRecordMergeEventHandler(OnApplication_MailMergeBeforeRecordMerge);
+			appEvents.MailMergeAfterMerge += new Word.ApplicationEvents4_MailMergeAfterMergeEventHandler(OnApplication_MailMergeAfterMerge);
+			appEvents.Quit += new Word.ApplicationEvents4_QuitEventHandler(OnApplication_Quit);
+		}
+
 		public void Dispose()
 		{
 			System.Runtime.InteropServices.Marshal.ReleaseComObject(m_application);
@@ -97,6 +121,23 @@ namespace SmartBarEngine
 		#endregion
 
 		#endregion
+
+		public void RegenAllCodes(bool bMerge, Word.Document doc)
+		{
+			foreach(Word.XMLNode nd in doc.XMLNodes)
+			{
+				if(nd.NamespaceURI != BarCodeElement.C_SMARTBARNAMESPACE || nd.BaseName != "BarCode")
+					continue;
+
+				BarCodeElement bec = new BarCodeElement(nd);
+				Match m = m_reField.Match(bec.Value);
+				if(bMerge && m.Success)
+				{
+					bec.SetRenderValue(doc.MailMerge.DataSource.DataFields[m.Groups[1].Value].Value);
+				}
+				bec.RegenDocumentImage();
+			}
+		}
 
 		private void OnApplication_XMLSelectionChange(Word.Selection Sel, Word.XMLNode OldXMLNode, Word.XMLNode NewXMLNode, ref int Reason)
 		{
