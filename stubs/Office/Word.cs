@@ -15,7 +15,7 @@ namespace Microsoft.Office.Interop.Word
 	using Office = Microsoft.Office.Core;
 
 	public enum WdInformation { wdInWordMail }
-	public enum WdXMLSelectionChangeReason { wdXMLSelectionChangeReasonMove, wdXMLSelectionChangeReasonDelete, wdXMLSelectionChangeReasonInsert }
+	public enum WdXMLSelectionChangeReason { wdXMLSelectionChangeReasonMove, wdXMLSelectionChangeReasonInsert }
 	public enum WdConstants { wdToggle = 2 }
 	public enum WdTaskPanes { wdTaskPaneDocumentActions }
 
