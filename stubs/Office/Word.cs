@@ -242,7 +242,7 @@ namespace Microsoft.Office.Interop.Word
 					start += n;
 				if (end > p || (end == p && (r == by || (r.m_element && start == p))))
 					end += n;
-				r.Move(start, end);
+				r.SetRange(start, end);
 			}
 			foreach (InlineShape sh in m_shapes)
 				if (sh.m_pos >= p)
@@ -258,7 +258,7 @@ namespace Microsoft.Office.Interop.Word
 			m_shapes.RemoveAll(sh => a <= sh.m_pos && sh.m_pos < b);
 			m_nodes.RemoveAll(nd => a <= nd.m_range.Start && nd.m_range.End <= b && n > nd.m_range.End - nd.m_range.Start);
 			foreach (Range r in LiveRanges())
-				r.Move(Shift(r.Start, a, b), Shift(r.End, a, b));
+				r.SetRange(Shift(r.Start, a, b), Shift(r.End, a, b));
 			foreach (InlineShape sh in m_shapes)
 				sh.m_pos = Shift(sh.m_pos, a, b);
 		}
@@ -336,15 +336,10 @@ namespace Microsoft.Office.Interop.Word
 		public XMLNodes XMLNodes { get { return new XMLNodes(m_doc.NodesIn(this), null); } }
 		public InlineShapes InlineShapes { get { return new InlineShapes(this); } }
 
-		internal void Move(int start, int end)
-		{
-			m_start = start;
-			m_end = end;
-		}
-
 		public void SetRange(int Start, int End)
 		{
-			Move(Start, End);
+			m_start = Start;
+			m_end = End;
 		}
 
 		public bool InRange(Range Range)
