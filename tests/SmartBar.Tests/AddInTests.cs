@@ -68,6 +68,7 @@ public unsafe class AddInTests
 
 		Assert.Equal("XY", SmartBarWord.Decode(nd));
 		Assert.Equal("true", SmartBarWord.Attr(nd, "image_valid"));
+		Assert.Equal("true", SmartBarWord.Attr(nd, "show_text"));		// the data the element lacked is written to it
 		Assert.Equal((int)Office.MsoTriState.msoTrue, word.App.ActiveWindow.View.ShowXMLMarkup);
 		Assert.True(word.App.TaskPanes[Word.WdTaskPanes.wdTaskPaneDocumentActions].Visible);
 		Assert.Equal("XY", word.PaneText(1));

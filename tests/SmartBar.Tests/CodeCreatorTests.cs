@@ -69,6 +69,7 @@ public class CodeCreatorTests
 		{ new CreatorEAN8("ean8"), "963850", "Tato hodnota není pro zvolený typ čárového kódu platná." },
 		{ new Creator39("39"), "A#B", "Znak '#' není obsažen v mapě tohoto systému kódu." },
 		{ new Creator39("39c"), "A*B", "Znak '*' není v tomto kódovém systému povolen." },
+		{ new Creator39("39"), "*ABC*", "Znak '*' není v tomto kódovém systému povolen." },
 		{ new Creator128("128"), "Kč", "Nepovedlo se najít ekvivalent pro znak 'č'" },
 	};
 

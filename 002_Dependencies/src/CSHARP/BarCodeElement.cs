@@ -254,7 +254,7 @@ namespace SmartBarEngine
 			else
 			{
 				object objmissing = null;
-				nd.Attributes.Add(strAttribName, C_SMARTBARNAMESPACE, ref objmissing);
+				nd.Attributes.Add(strAttribName, "", ref objmissing).NodeValue = strValue;
 			}
 		}
 

@@ -186,6 +186,11 @@ namespace SmartBarEngine.CodeCreators
                 // concat the code:
                 strPreformatted += xeChecksumChar.GetAttribute("char");
             }
+            else if (strPreformatted.IndexOf('*') >= 0)
+            {
+                throw new CodeBuildException(strBaseCode, 
+                    "Znak '*' není v tomto kódovém systému povolen.");
+            }
 
             strPreformatted = '*' + strPreformatted + '*';
 
