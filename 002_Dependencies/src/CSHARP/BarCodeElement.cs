@@ -19,7 +19,7 @@ namespace SmartBarEngine
 	{
 		public const string C_SMARTBARNAMESPACE = "urn:peltefen.cz:schemas:solutions:SmartBar:BarCodeData";	
 	
-		string m_strEncoding;
+		string m_strCodeType;
 		string m_strValue;
 		string m_strRenderValue;
 		decimal m_mWidthUnit;
@@ -39,9 +39,9 @@ namespace SmartBarEngine
 		private BarCodeElement()
 		{
 			this.m_bNeedsRedraw = true;
-			this.m_mWidthUnit = new decimal(3, 0, 0, false, (byte)2);
-			this.m_mHeight = new decimal(1);
-			this.m_mUnitCount = new decimal(0);
+			this.m_mWidthUnit = 0.03m;
+			this.m_mHeight = 1m;
+			this.m_mUnitCount = 0m;
 			this.m_bShowText = true;
 		}
 
@@ -54,7 +54,7 @@ namespace SmartBarEngine
 				doc.AppendChild(el);
 
 				el.SetAttribute("value", this.m_strValue);
-				el.SetAttribute("codetype", this.m_strEncoding);
+				el.SetAttribute("codetype", this.m_strCodeType);
 				el.SetAttribute("unit_width", XmlConvert.ToString(m_mWidthUnit));
 				el.SetAttribute("unit_count", XmlConvert.ToString(m_mUnitCount));
 				el.SetAttribute("height", XmlConvert.ToString(m_mHeight));
@@ -85,16 +85,16 @@ namespace SmartBarEngine
 					this.m_strRenderValue = sVal;
 
 					sVal = el.GetAttribute("codetype");
-					this.m_strEncoding = sVal;
+					this.m_strCodeType = sVal;
 
 					sVal = el.GetAttribute("unit_width");
-					this.m_mWidthUnit = (sVal.Length > 0) ? XmlConvert.ToDecimal(sVal) : new decimal(5, 0, 0, false, (byte)2);
+					this.m_mWidthUnit = (sVal.Length > 0) ? XmlConvert.ToDecimal(sVal) : 0.05m;
 
 					sVal = el.GetAttribute("unit_count");
-					this.m_mUnitCount = (sVal.Length > 0) ? (decimal)XmlConvert.ToInt32(sVal) : (decimal)0;
+					this.m_mUnitCount = (sVal.Length > 0) ? XmlConvert.ToInt32(sVal) : 0m;
 
 					sVal = el.GetAttribute("height");
-					this.m_mHeight = (sVal.Length > 0) ? XmlConvert.ToDecimal(sVal) : new decimal(10, 0, 0, false, (byte)1);
+					this.m_mHeight = (sVal.Length > 0) ? XmlConvert.ToDecimal(sVal) : 1.0m;
 
 					sVal = el.GetAttribute("image_valid");
 					this.m_bNeedsRedraw = (sVal.Length > 0) ? !XmlConvert.ToBoolean(sVal) : true;
@@ -128,10 +128,10 @@ namespace SmartBarEngine
 
 		public string CodeType 
 		{ 
-			get {return this.m_strEncoding;}
+			get {return this.m_strCodeType;}
 			set 
 			{
-				this.m_strEncoding = value;
+				this.m_strCodeType = value;
 				this.m_bNeedsRedraw = true;
 			}
 		}
@@ -142,13 +142,13 @@ namespace SmartBarEngine
 			set 
 			{
 				decimal mWidth = value;
-				if(this.m_mUnitCount > (decimal)0)
+				if(this.m_mUnitCount > 0)
 				{
 					this.m_mWidthUnit = mWidth / this.m_mUnitCount;
 				}
 				else
 				{
-					this.m_mUnitCount =(decimal)Convert.ToInt32(Math.Round(mWidth / this.m_mWidthUnit ));
+					this.m_mUnitCount = Convert.ToInt32(Math.Round(mWidth / this.m_mWidthUnit ));
 				}
 				this.m_bNeedsRedraw = true;
 			}
@@ -235,7 +235,7 @@ namespace SmartBarEngine
 			if(this.m_containingNode != null)
 			{
 				setAttribute(this.m_containingNode, "value", this.m_strValue);
-				setAttribute(this.m_containingNode, "codetype", this.m_strEncoding);
+				setAttribute(this.m_containingNode, "codetype", this.m_strCodeType);
 				setAttribute(this.m_containingNode, "unit_width", XmlConvert.ToString(m_mWidthUnit));
 				setAttribute(this.m_containingNode, "unit_count", XmlConvert.ToString(m_mUnitCount));
 				setAttribute(this.m_containingNode, "height", XmlConvert.ToString(m_mHeight));
@@ -260,9 +260,6 @@ namespace SmartBarEngine
 
 		public void RegenDocumentImage()
 		{	
-			object objMissing = System.Reflection.Missing.Value; 
-			object objFalse = System.Reflection.Missing.Value; 
-			object objtrue = System.Reflection.Missing.Value; 
 			object oMissing = System.Reflection.Missing.Value;
 
 			Word.Range rgBar = this.m_containingNode.Range;
@@ -285,12 +282,12 @@ namespace SmartBarEngine
 			string strClipInfo;
 			string strFile = this.CreateBarcodeImage(out strClipInfo);
 
-			rgBar.InlineShapes.AddPicture(strFile, ref objFalse, ref objtrue, ref objMissing);
+			rgBar.InlineShapes.AddPicture(strFile, ref oMissing, ref oMissing, ref oMissing);
 			File.Delete(strFile);
 
 			if(strClipInfo != null && strClipInfo.Length > 0) 
 			{
-				object oclip = (object)strClipInfo;
+				object oclip = strClipInfo;
 				this.m_containingNode.Range.Document.Comments.Add(this.m_containingNode.Range, ref oclip);
 			}
 
@@ -327,7 +324,7 @@ namespace SmartBarEngine
 		/// </summary>
 		public string CreateBarcodeImage(out string strClipInfo)
 		{
-			IBarCodeGraphicCreator creator = GetCodeCreator(this.m_strEncoding);
+			IBarCodeGraphicCreator creator = GetCodeCreator(this.m_strCodeType);
 			BarCodeGraphicsData data = creator.TranslateCodeIntoGraphics(this.m_strRenderValue);
 			strClipInfo = "";
 			if(!data.bCodeValid)

@@ -214,14 +214,14 @@ namespace SmartBarEngine
 					if(m_bec != null)
 					{
 						decimal dVal = decimal.Parse(Value, System.Globalization.CultureInfo.CurrentUICulture.NumberFormat);
-						m_bec.Width = (dVal < new decimal(2, 0, 0, false, 1)) ? new decimal(2, 0, 0, false, 1) : dVal;
+						m_bec.Width = (dVal < 0.2m) ? 0.2m : dVal;
 					}
 					break;
 				case 4:
 					if(m_bec != null)
 					{
 						decimal mHeight = decimal.Parse(Value, System.Globalization.CultureInfo.CurrentUICulture.NumberFormat);
-						m_bec.Height = (mHeight < new decimal(2, 0, 0, false, 1)) ? new decimal(2, 0, 0, false, 1) : mHeight;
+						m_bec.Height = (mHeight < 0.2m) ? 0.2m : mHeight;
 					}
 					break;
 			}
@@ -408,8 +408,7 @@ namespace SmartBarEngine
 			if(o1 == null || o2 == null)
 				return false;
 
-			bool bResult = o1.Range.Start == o2.Range.Start;
-			return bResult;
+			return o1.Range.Start == o2.Range.Start;
 		}
 
 		public void Dispose()

@@ -173,7 +173,7 @@ namespace SmartBarEngine
 					return true;
 				}
             
-                if(Convert.ToBoolean(m_application.Selection.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdInWordMail)))
+                if(Convert.ToBoolean(m_application.Selection.get_Information(Word.WdInformation.wdInWordMail)))
 				{
 					return true;
 				}

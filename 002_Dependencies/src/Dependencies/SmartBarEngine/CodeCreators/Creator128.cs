@@ -29,11 +29,11 @@ namespace SmartBarEngine.CodeCreators
             {
                 if (m_rgTables == null)
                 {
-                    constructTables();
+                    construcnWeights();
                 }
             }
         }
-        private void constructTables()
+        private void construcnWeights()
         {
             m_rgTables = new Hashtable[3];  // for A,B,C tables
             for (int i = 0; i < 3; i++)
@@ -146,8 +146,8 @@ namespace SmartBarEngine.CodeCreators
             string[] rgStartChars = new string[3] { "__Code_A", "__Code_B", "__Code_C" };
 
             // init invariants: checksum
-            int u_sum = 0;
-            int tTable = 0;
+            int nCheckSum = 0;
+            int nWeight = 0;
 
 
             for (int iChar = 0, iCount = strCode.Length; iChar < iCount; iChar++)
@@ -203,17 +203,17 @@ namespace SmartBarEngine.CodeCreators
                     {
                         // explicit start char
                         tableFlag = 103 + iTableToUse;
-                        u_sum = tableFlag;  // kontrolní součet moduluje startovací znak jako první znak
+                        nCheckSum = tableFlag;  // kontrolní součet moduluje startovací znak jako první znak
                     }
                     else
                     {
                         // insert extra table change indication (from A to B etc)
                         tableFlag = (int)m_rgTables[iTableLastUsed][rgStartChars[iTableToUse]];
-                        u_sum += tableFlag * tTable;
+                        nCheckSum += tableFlag * nWeight;
                     }
 
                     rgEncBytes.Add(tableFlag);      // je-li zmena tabulky, pridej tabulkovy znak
-                    tTable++;
+                    nWeight++;
                 }
 
 
@@ -229,14 +229,14 @@ namespace SmartBarEngine.CodeCreators
                 }
 
                 rgEncBytes.Add(iTranslation);       // hodnota znaku v aktualni tabulce musi
-                u_sum += iTranslation * tTable;     // prispet do kontrolniho souctu
-                tTable++;
+                nCheckSum += iTranslation * nWeight;     // prispet do kontrolniho souctu
+                nWeight++;
 
 
             }
 
             // finish with the checksum and termination char
-            rgEncBytes.Add(u_sum % 103);
+            rgEncBytes.Add(nCheckSum % 103);
             rgEncBytes.Add(106);
         }
 

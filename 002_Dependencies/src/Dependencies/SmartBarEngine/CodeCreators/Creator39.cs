@@ -6,7 +6,7 @@ using SmartBarEngine.GraphicsElement;
 namespace SmartBarEngine.CodeCreators
 {
     /// <summary>
-    /// Class for creating graphud data of code-39  bar codes
+    /// Class for creating graphic data of code-39 bar codes
     /// </summary>
     public class Creator39 : IBarCodeGraphicCreator
     {

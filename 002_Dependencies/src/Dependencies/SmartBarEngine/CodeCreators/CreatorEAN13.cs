@@ -14,8 +14,8 @@ namespace SmartBarEngine.CodeCreators
 
 
 
-        public CreatorEAN13(string strCode)
-            : base(strCode)
+        public CreatorEAN13(string strCodeName)
+            : base(strCodeName)
         {
         }
 

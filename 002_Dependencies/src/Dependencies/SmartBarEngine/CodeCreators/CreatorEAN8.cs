@@ -13,8 +13,8 @@ namespace SmartBarEngine.CodeCreators
     {
 
 
-        public CreatorEAN8(string strCode)
-            : base(strCode)
+        public CreatorEAN8(string strCodeName)
+            : base(strCodeName)
         {
         }
 
