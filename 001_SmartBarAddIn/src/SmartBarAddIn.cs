@@ -322,7 +322,7 @@ internal unsafe partial class Module
 
 	public static int DllMain(ATL.e* h, uint dwReason, void* lpReserved)
 	{
-		if ((dwReason == 1 && ek))
+		if ((dwReason == 1 && m_bInitFailed))
 		{
 			return 0;
 		}
@@ -358,7 +358,7 @@ internal unsafe partial class Module
 
 	public static int RegisterServer(ATL.CAtlComModule* h, int bRegTypeLib, _GUID* pCLSID)
 	{
-		return mo((ATL._ATL_COM_MODULE70*)h, bRegTypeLib, pCLSID);
+		return AtlComModuleRegisterServer((ATL._ATL_COM_MODULE70*)h, bRegTypeLib, pCLSID);
 	}
 
 	public static int IsEqualGUID(_GUID* rguid1, _GUID* rguid2)
@@ -550,7 +550,7 @@ internal unsafe partial class Module
 
 	public static int UnregisterServer(ATL.CAtlComModule* h, int bRegTypeLib, _GUID* pCLSID)
 	{
-		return oa((ATL._ATL_COM_MODULE70*)h, bRegTypeLib, pCLSID);
+		return AtlComModuleUnregisterServer((ATL._ATL_COM_MODULE70*)h, bRegTypeLib, pCLSID);
 	}
 
 	public static int ocslen(ushort* x)
@@ -718,7 +718,7 @@ internal unsafe partial class Module
 
 	public static int UpdateConnectRegistry(int bRegister)
 	{
-		return sr(em, 101, bRegister, 0);
+		return UpdateRegistryFromResourceS(_pAtlModule, 101, bRegister, 0);
 	}
 
 	public static void ConnectIncrementRef(CConnect* h)
@@ -795,7 +795,7 @@ internal unsafe partial class Module
 		int result;
 		if ((pv == null))
 		{
-			result = qp(null, riid, ppv);
+			result = CreateConnectObject(null, riid, ppv);
 		}
 		else if ((ppv == null))
 		{
@@ -961,7 +961,7 @@ internal unsafe partial class Module
 
 	public static int RegObjectClearReplacements(ATL.CRegObject* h)
 	{
-		return sz((ATL.CExpansionVector*)((byte*)h + 4));
+		return ExpansionVectorClearReplacements((ATL.CExpansionVector*)((byte*)h + 4));
 	}
 
 	public static int FakeCriticalSectionLock(ATL.CComFakeCriticalSection* h)
@@ -1222,7 +1222,7 @@ internal unsafe partial class Module
 		sbyte* ptr_ = (sbyte*)Module.malloc(nBytes);
 		if ((ptr_ == null))
 		{
-			oh(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		h->m = (int)ptr_;
 	}
@@ -1263,7 +1263,7 @@ internal unsafe partial class Module
 	public static int ParseBufferAddChar(ATL.CRegParser.CParseBuffer* h, sbyte* pch)
 	{
 		int len = (((int)Module.CharNextA(pch)) - ((int)pch));
-		return up(h, pch, len);
+		return ParseBufferAddString(h, pch, len);
 	}
 
 	public static sbyte* ParseBufferDetach(ATL.CRegParser.CParseBuffer* h)
@@ -1355,7 +1355,7 @@ internal unsafe partial class Module
 		sbyte* ptr_ = (sbyte*)Module.malloc(nBytes);
 		if ((ptr_ == null))
 		{
-			oh(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		h->m = (int)ptr_;
 	}
@@ -1430,7 +1430,7 @@ internal unsafe partial class Module
 		byte* ptr_ = (byte*)Module.malloc(nBytes);
 		if ((ptr_ == null))
 		{
-			oh(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		h->m = (int)ptr_;
 	}
@@ -1518,7 +1518,7 @@ internal unsafe partial class Module
 
 	public static int UpdateDocHandlerRegistry(int bRegister)
 	{
-		return sr(em, 103, bRegister, 0);
+		return UpdateRegistryFromResourceS(_pAtlModule, 103, bRegister, 0);
 	}
 
 	public static void DocHandlerIncrementRef(CSmartBarDocHandler* h)
@@ -1586,11 +1586,11 @@ internal unsafe partial class Module
 		int result;
 		if ((pv == null))
 		{
-			result = yi(null, riid, ppv);
+			result = CreateDocHandlerObject(null, riid, ppv);
 		}
 		else
 		{
-			result = yj(pv, riid, ppv);
+			result = CreateDocHandlerAggObject(pv, riid, ppv);
 		}
 		return result;
 	}
@@ -1603,7 +1603,7 @@ internal unsafe partial class Module
 
 	public static int ContainedObjectFinalConstruct(ATL.cj* h)
 	{
-		return wr((CSmartBarDocHandler*)((byte*)h + 8));
+		return DocHandlerFinalConstruct((CSmartBarDocHandler*)((byte*)h + 8));
 	}
 
 	public static uint ContainedObjectAddRef(ATL.cj* h)
@@ -1629,7 +1629,7 @@ internal unsafe partial class Module
 
 		if (src->m != 0 && s == 0)
 		{
-			oh(-2147024882);
+			AtlThrow(-2147024882);
 		}
 		return h;
 	}

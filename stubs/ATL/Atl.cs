@@ -84,25 +84,25 @@ namespace ATL
 
 internal unsafe partial class Module
 {
-	// _pAtlModule and CAtlBaseModule::m_bInitFailed
-	public static ATL.CAtlModule* em;
-	public static bool ek;
+	// ATL's module, and whether its initialization failed (CAtlBaseModule::m_bInitFailed)
+	public static ATL.CAtlModule* _pAtlModule;
+	public static bool m_bInitFailed;
 
 	// CAtlModule::UpdateRegistryFromResourceS: the registry scripts are resources of the
 	// native image, which is not built here; there is nothing to write.
-	public static int sr(ATL.CAtlModule* pModule, uint nResID, int bRegister, long pMapEntries)
+	public static int UpdateRegistryFromResourceS(ATL.CAtlModule* pModule, uint nResID, int bRegister, long pMapEntries)
 	{
 		return 0;
 	}
 
 	// AtlComModuleRegisterServer: every object of the map registers itself
-	public static int mo(ATL._ATL_COM_MODULE70* pComModule, int bRegTypeLib, _GUID* pCLSID)
+	public static int AtlComModuleRegisterServer(ATL._ATL_COM_MODULE70* pComModule, int bRegTypeLib, _GUID* pCLSID)
 	{
 		return UpdateObjectMap(pComModule, 1);
 	}
 
 	// AtlComModuleUnregisterServer
-	public static int oa(ATL._ATL_COM_MODULE70* pComModule, int bUnRegTypeLib, _GUID* pCLSID)
+	public static int AtlComModuleUnregisterServer(ATL._ATL_COM_MODULE70* pComModule, int bUnRegTypeLib, _GUID* pCLSID)
 	{
 		return UpdateObjectMap(pComModule, 0);
 	}
@@ -121,19 +121,19 @@ internal unsafe partial class Module
 	}
 
 	// AtlThrow
-	public static void oh(int hr)
+	public static void AtlThrow(int hr)
 	{
 		throw new COMException("ATL", hr);
 	}
 
 	// CRegParser::CParseBuffer::AddString
-	public static int up(ATL.CRegParser.CParseBuffer* h, sbyte* pch, int len)
+	public static int ParseBufferAddString(ATL.CRegParser.CParseBuffer* h, sbyte* pch, int len)
 	{
 		return 0;
 	}
 
 	// CExpansionVector::ClearReplacements
-	public static int sz(ATL.CExpansionVector* h)
+	public static int ExpansionVectorClearReplacements(ATL.CExpansionVector* h)
 	{
 		h->h = 0;
 		h->na = 0;
@@ -142,7 +142,7 @@ internal unsafe partial class Module
 	}
 
 	// CComCreator<CComObject<CConnect>>::CreateInstance
-	public static int qp(void* pv, _GUID* riid, void** ppv)
+	public static int CreateConnectObject(void* pv, _GUID* riid, void** ppv)
 	{
 		CConnect* p = (CConnect*)CreateObject(sizeof(CConnect));
 		*ppv = p;
@@ -150,15 +150,15 @@ internal unsafe partial class Module
 	}
 
 	// CComCreator<CComObject<CSmartBarDocHandler>>::CreateInstance
-	public static int yi(void* pv, _GUID* riid, void** ppv)
+	public static int CreateDocHandlerObject(void* pv, _GUID* riid, void** ppv)
 	{
 		CSmartBarDocHandler* p = (CSmartBarDocHandler*)CreateObject(sizeof(CSmartBarDocHandler));
 		*ppv = p;
-		return wr(p);
+		return DocHandlerFinalConstruct(p);
 	}
 
 	// CComCreator<CComAggObject<CSmartBarDocHandler>>::CreateInstance: the contained object follows the outer one's header
-	public static int yj(void* pv, _GUID* riid, void** ppv)
+	public static int CreateDocHandlerAggObject(void* pv, _GUID* riid, void** ppv)
 	{
 		ATL.cj* p = (ATL.cj*)CreateObject(8 + sizeof(CSmartBarDocHandler));
 		*ppv = p;

@@ -53,8 +53,7 @@ internal unsafe partial class Module
 		return 0;
 	}
 
-	// CSmartBarDocHandler::FinalConstruct
-	public static int wr(CSmartBarDocHandler* h)
+	public static int DocHandlerFinalConstruct(CSmartBarDocHandler* h)
 	{
 		object o = System.Activator.CreateInstance(ManagedData.GetType_DocumentHandler());
 		System.Type tpSmartDocument = o.GetType().GetInterface("ISmartDocument");
