@@ -320,7 +320,7 @@ internal unsafe partial class Module
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), System.Security.SuppressUnmanagedCodeSecurity]
 	public static extern void NativeRoutineB();
 
-	public static int DllMain(ATL.e* h, uint dwReason, void* lpReserved)
+	public static int DllMain(ATL.DllModule* h, uint dwReason, void* lpReserved)
 	{
 		if ((dwReason == 1 && m_bInitFailed))
 		{
@@ -344,7 +344,7 @@ internal unsafe partial class Module
 		return 0;
 	}
 
-	public static void CritSecLockUnlock(ATL.g* h)
+	public static void CritSecLockUnlock(ATL.CritSecLock* h)
 	{
 		Module.LeaveCriticalSection((_RTL_CRITICAL_SECTION*)h->m);
 		h->p = false;
@@ -372,7 +372,7 @@ internal unsafe partial class Module
 		return h;
 	}
 
-	public static ATL.j* CatRegisterPtrInit(ATL.j* h)
+	public static ATL.CatRegisterPtr* CatRegisterPtrInit(ATL.CatRegisterPtr* h)
 	{
 		h->h = 0;
 		return h;
@@ -394,12 +394,12 @@ internal unsafe partial class Module
 		return result;
 	}
 
-	public static ICatRegister** CatRegisterPtrAddress(ATL.j* h)
+	public static ICatRegister** CatRegisterPtrAddress(ATL.CatRegisterPtr* h)
 	{
 		return (ICatRegister**)h;
 	}
 
-	public static ATL.k* CatRegisterPtrGet(ATL.j* h)
+	public static ATL.k* CatRegisterPtrGet(ATL.CatRegisterPtr* h)
 	{
 		return (ATL.k*)h->h;
 	}
@@ -506,13 +506,13 @@ internal unsafe partial class Module
 		Module.SysFreeString((ushort*)h->m);
 	}
 
-	public static ATL.u* InitializeInterfacePtr(ATL.u* h)
+	public static ATL.InterfacePtr* InitializeInterfacePtr(ATL.InterfacePtr* h)
 	{
 		h->m = 0;
 		return h;
 	}
 
-	public static ATL.v* TypeLibPtrInit(ATL.v* h)
+	public static ATL.TypeLibPtr* TypeLibPtrInit(ATL.TypeLibPtr* h)
 	{
 		h->h = 0;
 		return h;
@@ -533,7 +533,7 @@ internal unsafe partial class Module
 		return ((int)result);
 	}
 
-	public static ITypeLib** TypeLibPtrAddress(ATL.v* h)
+	public static ITypeLib** TypeLibPtrAddress(ATL.TypeLibPtr* h)
 	{
 		return (ITypeLib**)h;
 	}
@@ -543,7 +543,7 @@ internal unsafe partial class Module
 		return (ushort**)h;
 	}
 
-	public static ATL.aa* TypeLibPtrArrow(ATL.v* h)
+	public static ATL.aa* TypeLibPtrArrow(ATL.TypeLibPtr* h)
 	{
 		return (ATL.aa*)h->h;
 	}
@@ -619,12 +619,12 @@ internal unsafe partial class Module
 		return (ushort*)h->m;
 	}
 
-	public static ITypeLib* TypeLibPtrGet(ATL.v* h)
+	public static ITypeLib* TypeLibPtrGet(ATL.TypeLibPtr* h)
 	{
 		return (ITypeLib*)h->h;
 	}
 
-	public static ATL.g* CritSecLockConstruct(ATL.g* h, ATL.CComCriticalSection* cs, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bInitialLock)
+	public static ATL.CritSecLock* CritSecLockConstruct(ATL.CritSecLock* h, ATL.CComCriticalSection* cs, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bInitialLock)
 	{
 		h->m = (int)cs;
 		h->p = false;
@@ -642,7 +642,7 @@ internal unsafe partial class Module
 		return h;
 	}
 
-	public static void CritSecLockDestruct(ATL.g* h)
+	public static void CritSecLockDestruct(ATL.CritSecLock* h)
 	{
 		if (h->p)
 		{
@@ -651,7 +651,7 @@ internal unsafe partial class Module
 		}
 	}
 
-	public static int CritSecLockLock(ATL.g* h)
+	public static int CritSecLockLock(ATL.CritSecLock* h)
 	{
 		Module.EnterCriticalSection((_RTL_CRITICAL_SECTION*)h->m);
 		h->p = true;
@@ -666,7 +666,7 @@ internal unsafe partial class Module
 
 	public static void SetResourceInstance(CAddInModule* h, HINSTANCE__* hInstance)
 	{
-		h->na = (int)hInstance;
+		h->m_hInstResource = (int)hInstance;
 	}
 
 	public static void RaiseAtlException(uint dwExceptionCode, uint dwExceptionFlags)
@@ -723,12 +723,12 @@ internal unsafe partial class Module
 
 	public static void ConnectIncrementRef(CConnect* h)
 	{
-		h->na++;
+		h->m_dwRef++;
 	}
 
 	public static void ConnectDecrementRef(CConnect* h)
 	{
-		h->na--;
+		h->m_dwRef--;
 	}
 
 	public static int ConnectFinalConstruct(CConnect* h)
@@ -736,7 +736,7 @@ internal unsafe partial class Module
 		return 0;
 	}
 
-	public static ATL.ai* RefCounterInit(ATL.ai* h)
+	public static ATL.RefCounter* RefCounterInit(ATL.RefCounter* h)
 	{
 		h->h = 0;
 		return h;
@@ -754,7 +754,7 @@ internal unsafe partial class Module
 
 	public static int OnStartupComplete(CConnect* h, tagSAFEARRAY** custom)
 	{
-		System.IntPtr handle = new System.IntPtr(h->ma);
+		System.IntPtr handle = new System.IntPtr(h->m_hEntryPoint);
 		System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)handle;
 
 		o.Target.GetType().InvokeMember("StartupComplete", System.Reflection.BindingFlags.InvokeMethod, null, o.Target, null);
@@ -763,14 +763,14 @@ internal unsafe partial class Module
 
 	public static int OnBeginShutdown(CConnect* h, tagSAFEARRAY** custom)
 	{
-		System.IntPtr handle = new System.IntPtr(h->ma);
+		System.IntPtr handle = new System.IntPtr(h->m_hEntryPoint);
 		System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)handle;
 
 		o.Target.GetType().InvokeMember("BeginShutdown", System.Reflection.BindingFlags.InvokeMethod, null, o.Target, null);
 		return 0;
 	}
 
-	public static IDispatch* DispatchPtrGet(ATL.al* h)
+	public static IDispatch* DispatchPtrGet(ATL.DispatchPtr* h)
 	{
 		return (IDispatch*)h->h;
 	}
@@ -780,7 +780,7 @@ internal unsafe partial class Module
 		return null;
 	}
 
-	public static int ConnectGetTypeInfoCount(ATL.aj* h, uint* pctinfo)
+	public static int ConnectGetTypeInfoCount(ATL.ConnectDispatch* h, uint* pctinfo)
 	{
 		if ((pctinfo == null))
 		{
@@ -835,7 +835,7 @@ internal unsafe partial class Module
 		return (uint)h->na;
 	}
 
-	public static void CriticalSectionOwnerTerm(ATL.ao* h)
+	public static void CriticalSectionOwnerTerm(ATL.CriticalSectionOwner* h)
 	{
 		Module.DeleteCriticalSection((_RTL_CRITICAL_SECTION*)((byte*)h + 4));
 	}
@@ -887,7 +887,7 @@ internal unsafe partial class Module
 	}
 
 
-	public static IDispatch** DispatchPtrAddress(ATL.al* h)
+	public static IDispatch** DispatchPtrAddress(ATL.DispatchPtr* h)
 	{
 		return (IDispatch**)h;
 	}
@@ -915,7 +915,7 @@ internal unsafe partial class Module
 		return h;
 	}
 
-	public static uint RefCounterDecrement(ATL.ai* h)
+	public static uint RefCounterDecrement(ATL.RefCounter* h)
 	{
 		h->h = (int)(h->h + -1);
 		return (uint)h->h;
@@ -927,7 +927,7 @@ internal unsafe partial class Module
 		return (uint)*h;
 	}
 
-	public static uint RefCounterIncrement(ATL.ai* h)
+	public static uint RefCounterIncrement(ATL.RefCounter* h)
 	{
 		h->h = (int)(h->h + 1);
 		return (uint)h->h;
@@ -969,12 +969,12 @@ internal unsafe partial class Module
 		return 0;
 	}
 
-	public static int SimpleMapGetSize(ATL.ba* h)
+	public static int SimpleMapGetSize(ATL.SimpleMap* h)
 	{
 		return h->o;
 	}
 
-	public static sbyte** SimpleMapGetKeyAt(ATL.ba* h, int nIndex)
+	public static sbyte** SimpleMapGetKeyAt(ATL.SimpleMap* h, int nIndex)
 	{
 		if (((nIndex >= 0) && (nIndex < h->o)))
 		{
@@ -984,7 +984,7 @@ internal unsafe partial class Module
 		return null;
 	}
 
-	public static ushort** SimpleMapGetValueAt(ATL.ba* h, int nIndex)
+	public static ushort** SimpleMapGetValueAt(ATL.SimpleMap* h, int nIndex)
 	{
 		if (((nIndex >= 0) && (nIndex < h->o)))
 		{
@@ -994,7 +994,7 @@ internal unsafe partial class Module
 		return null;
 	}
 
-	public static void SimpleMapRemoveAll(ATL.ba* h)
+	public static void SimpleMapRemoveAll(ATL.SimpleMap* h)
 	{
 		uint temp = (uint)h->m;
 		if (temp != 0)
@@ -1024,7 +1024,7 @@ internal unsafe partial class Module
 		return h;
 	}
 
-	public static ATL.ba* SimpleMapConstruct(ATL.ba* h)
+	public static ATL.SimpleMap* SimpleMapConstruct(ATL.SimpleMap* h)
 	{
 		h->m = 0;
 		h->n = 0;
@@ -1032,7 +1032,7 @@ internal unsafe partial class Module
 		return h;
 	}
 
-	public static void SimpleMapDestruct(ATL.ba* h)
+	public static void SimpleMapDestruct(ATL.SimpleMap* h)
 	{
 		uint temp = (uint)h->m;
 		if (temp != 0)
@@ -1071,7 +1071,7 @@ internal unsafe partial class Module
 		*(ushort*)(lpDest) = 0;
 	}
 
-	public static int SimpleMapAdd(ATL.ba* h, sbyte** key, ushort** val)
+	public static int SimpleMapAdd(ATL.SimpleMap* h, sbyte** key, ushort** val)
 	{
 		void* p = (void*)h->m;
 		sbyte** p_key_new = (sbyte**)Module.realloc(p, ((uint)(h->o * 4 + 4)));
@@ -1092,10 +1092,10 @@ internal unsafe partial class Module
 		return 1;
 	}
 
-	public static void SimpleMapSetAtIndex(ATL.ba* h, int nIndex, sbyte** key, ushort** val)
+	public static void SimpleMapSetAtIndex(ATL.SimpleMap* h, int nIndex, sbyte** key, ushort** val)
 	{
 		int l = nIndex * 4;
-		ATL.ba.bc* p_dest = (ATL.ba.bc*)(l + h->m);
+		ATL.SimpleMap.KeyWrapper* p_dest = (ATL.SimpleMap.KeyWrapper*)(l + h->m);
 		bool keyStored = false;
 		try
 		{
@@ -1112,7 +1112,7 @@ internal unsafe partial class Module
 				PlacementDeleteKey(p_dest, (sbyte**)(h->m + nIndex * 4));
 			}
 		}
-		ATL.ba.bd* p_dest_1 = (ATL.ba.bd*)(h->n + l);
+		ATL.SimpleMap.ValueWrapper* p_dest_1 = (ATL.SimpleMap.ValueWrapper*)(h->n + l);
 		bool valueStored = false;
 		try
 		{
@@ -1142,7 +1142,7 @@ internal unsafe partial class Module
 	}
 
 
-	public static ATL.ba.bc* KeyWrapperConstruct(ATL.ba.bc* h, sbyte** _t)
+	public static ATL.SimpleMap.KeyWrapper* KeyWrapperConstruct(ATL.SimpleMap.KeyWrapper* h, sbyte** _t)
 	{
 		h->m = *(int*)_t;
 		return h;
@@ -1159,7 +1159,7 @@ internal unsafe partial class Module
 	}
 
 
-	public static ATL.ba.bd* ValueWrapperConstruct(ATL.ba.bd* h, ushort** _t)
+	public static ATL.SimpleMap.ValueWrapper* ValueWrapperConstruct(ATL.SimpleMap.ValueWrapper* h, ushort** _t)
 	{
 		h->m = *(int*)_t;
 		return h;
@@ -1172,13 +1172,13 @@ internal unsafe partial class Module
 		return h;
 	}
 
-	public static ATL.bg* CharTempBufferConstruct(ATL.bg* h)
+	public static ATL.CharTempBuffer* CharTempBufferConstruct(ATL.CharTempBuffer* h)
 	{
 		h->m = 0;
 		return h;
 	}
 
-	public static void CharTempBufferDestruct(ATL.bg* h)
+	public static void CharTempBufferDestruct(ATL.CharTempBuffer* h)
 	{
 		if (((sbyte*)h->m != (byte*)h + 4))
 		{
@@ -1186,12 +1186,12 @@ internal unsafe partial class Module
 		}
 	}
 
-	public static void CharTempBufferFreeHeap(ATL.bg* h)
+	public static void CharTempBufferFreeHeap(ATL.CharTempBuffer* h)
 	{
 		Module.free((void*)h->m);
 	}
 
-	public static sbyte* CharTempBufferAllocate(ATL.bg* h, uint nElements)
+	public static sbyte* CharTempBufferAllocate(ATL.CharTempBuffer* h, uint nElements)
 	{
 		if ((nElements > 1024))
 		{
@@ -1204,7 +1204,7 @@ internal unsafe partial class Module
 		return (sbyte*)h->m;
 	}
 
-	public static sbyte* CharTempBufferAllocateBytes(ATL.bg* h, uint nBytes)
+	public static sbyte* CharTempBufferAllocateBytes(ATL.CharTempBuffer* h, uint nBytes)
 	{
 		if ((nBytes > 1024))
 		{
@@ -1217,7 +1217,7 @@ internal unsafe partial class Module
 		return (sbyte*)h->m;
 	}
 
-	public static void CharTempBufferAllocateHeap(ATL.bg* h, uint nBytes)
+	public static void CharTempBufferAllocateHeap(ATL.CharTempBuffer* h, uint nBytes)
 	{
 		sbyte* ptr_ = (sbyte*)Module.malloc(nBytes);
 		if ((ptr_ == null))
@@ -1305,13 +1305,13 @@ internal unsafe partial class Module
 		return Module.RegSetValueExA((HKEY__*)h->m, pszValueName, 0, dwType, (byte*)pszValue, (uint)(Module.lstrlenA(pszValue) + 1));
 	}
 
-	public static ATL.bt* SmallTempBufferConstruct(ATL.bt* h)
+	public static ATL.SmallTempBuffer* SmallTempBufferConstruct(ATL.SmallTempBuffer* h)
 	{
 		h->m = 0;
 		return h;
 	}
 
-	public static void SmallTempBufferDestruct(ATL.bt* h)
+	public static void SmallTempBufferDestruct(ATL.SmallTempBuffer* h)
 	{
 		if (((sbyte*)h->m != (byte*)h + 4))
 		{
@@ -1319,12 +1319,12 @@ internal unsafe partial class Module
 		}
 	}
 
-	public static void SmallTempBufferFreeHeap(ATL.bt* h)
+	public static void SmallTempBufferFreeHeap(ATL.SmallTempBuffer* h)
 	{
 		Module.free((void*)h->m);
 	}
 
-	public static sbyte* SmallTempBufferAllocate(ATL.bt* h, uint nElements)
+	public static sbyte* SmallTempBufferAllocate(ATL.SmallTempBuffer* h, uint nElements)
 	{
 		if ((nElements > 256))
 		{
@@ -1337,7 +1337,7 @@ internal unsafe partial class Module
 		return (sbyte*)h->m;
 	}
 
-	public static sbyte* SmallTempBufferAllocateBytes(ATL.bt* h, uint nBytes)
+	public static sbyte* SmallTempBufferAllocateBytes(ATL.SmallTempBuffer* h, uint nBytes)
 	{
 		if ((nBytes > 256))
 		{
@@ -1350,7 +1350,7 @@ internal unsafe partial class Module
 		return (sbyte*)h->m;
 	}
 
-	public static void SmallTempBufferAllocateHeap(ATL.bt* h, uint nBytes)
+	public static void SmallTempBufferAllocateHeap(ATL.SmallTempBuffer* h, uint nBytes)
 	{
 		sbyte* ptr_ = (sbyte*)Module.malloc(nBytes);
 		if ((ptr_ == null))
@@ -1375,18 +1375,18 @@ internal unsafe partial class Module
 		return Module.RegSetValueExA((HKEY__*)h->m, pszValueName, 0, 7, (byte*)pszValue, cbData);
 	}
 
-	public static sbyte* SmallTempBufferGet(ATL.bt* h)
+	public static sbyte* SmallTempBufferGet(ATL.SmallTempBuffer* h)
 	{
 		return (sbyte*)h->m;
 	}
 
-	public static ATL.bu* ByteTempBufferConstruct(ATL.bu* h)
+	public static ATL.ByteTempBuffer* ByteTempBufferConstruct(ATL.ByteTempBuffer* h)
 	{
 		h->m = 0;
 		return h;
 	}
 
-	public static void ByteTempBufferDestruct(ATL.bu* h)
+	public static void ByteTempBufferDestruct(ATL.ByteTempBuffer* h)
 	{
 		if (((byte*)h->m != (byte*)h + 4))
 		{
@@ -1394,12 +1394,12 @@ internal unsafe partial class Module
 		}
 	}
 
-	public static void ByteTempBufferFreeHeap(ATL.bu* h)
+	public static void ByteTempBufferFreeHeap(ATL.ByteTempBuffer* h)
 	{
 		Module.free((void*)h->m);
 	}
 
-	public static byte* ByteTempBufferAllocate(ATL.bu* h, uint nElements)
+	public static byte* ByteTempBufferAllocate(ATL.ByteTempBuffer* h, uint nElements)
 	{
 		if ((nElements > 256))
 		{
@@ -1412,7 +1412,7 @@ internal unsafe partial class Module
 		return (byte*)h->m;
 	}
 
-	public static byte* ByteTempBufferAllocateBytes(ATL.bu* h, uint nBytes)
+	public static byte* ByteTempBufferAllocateBytes(ATL.ByteTempBuffer* h, uint nBytes)
 	{
 		if ((nBytes > 256))
 		{
@@ -1425,7 +1425,7 @@ internal unsafe partial class Module
 		return (byte*)h->m;
 	}
 
-	public static void ByteTempBufferAllocateHeap(ATL.bu* h, uint nBytes)
+	public static void ByteTempBufferAllocateHeap(ATL.ByteTempBuffer* h, uint nBytes)
 	{
 		byte* ptr_ = (byte*)Module.malloc(nBytes);
 		if ((ptr_ == null))
@@ -1468,7 +1468,7 @@ internal unsafe partial class Module
 		return 0;
 	}
 
-	public static byte* ByteTempBufferGet(ATL.bu* h)
+	public static byte* ByteTempBufferGet(ATL.ByteTempBuffer* h)
 	{
 		return (byte*)h->m;
 	}
@@ -1499,18 +1499,18 @@ internal unsafe partial class Module
 		return ((int)result);
 	}
 
-	public static sbyte* CharTempBufferGet(ATL.bg* h)
+	public static sbyte* CharTempBufferGet(ATL.CharTempBuffer* h)
 	{
 		return (sbyte*)h->m;
 	}
 
-	public static ATL.ax* InitializeObjectPtr(ATL.ax* h)
+	public static ATL.ObjectPtr* InitializeObjectPtr(ATL.ObjectPtr* h)
 	{
 		h->h = 0;
 		return h;
 	}
 
-	public static ATL.al* DispatchPtrInit(ATL.al* h)
+	public static ATL.DispatchPtr* DispatchPtrInit(ATL.DispatchPtr* h)
 	{
 		h->h = 0;
 		return h;
@@ -1523,15 +1523,15 @@ internal unsafe partial class Module
 
 	public static void DocHandlerIncrementRef(CSmartBarDocHandler* h)
 	{
-		h->na++;
+		h->m_dwRef++;
 	}
 
 	public static void DocHandlerDecrementRef(CSmartBarDocHandler* h)
 	{
-		h->na--;
+		h->m_dwRef--;
 	}
 
-	public static ATL.ce* DocHandlerDispatchConstruct(ATL.ce* h)
+	public static ATL.DocHandlerDispatch* DocHandlerDispatchConstruct(ATL.DocHandlerDispatch* h)
 	{
 		return h;
 	}
@@ -1546,7 +1546,7 @@ internal unsafe partial class Module
 		return null;
 	}
 
-	public static int DocHandlerGetTypeInfoCount(ATL.ce* h, uint* pctinfo)
+	public static int DocHandlerGetTypeInfoCount(ATL.DocHandlerDispatch* h, uint* pctinfo)
 	{
 		if ((pctinfo == null))
 		{
@@ -1556,7 +1556,7 @@ internal unsafe partial class Module
 		return 0;
 	}
 
-	public static int SmartDocumentGetTypeInfoCount(ATL.cf* h, uint* pctinfo)
+	public static int SmartDocumentGetTypeInfoCount(ATL.SmartDocumentDispatch* h, uint* pctinfo)
 	{
 		if ((pctinfo == null))
 		{
@@ -1566,13 +1566,13 @@ internal unsafe partial class Module
 		return 0;
 	}
 
-	public static cg* SmartDocumentPtrInit(cg* h)
+	public static SmartDocumentPtr* SmartDocumentPtrInit(SmartDocumentPtr* h)
 	{
 		h->h = 0;
 		return h;
 	}
 
-	public static ISmartDocument* SmartDocumentPtrArrow(cg* h)
+	public static ISmartDocument* SmartDocumentPtrArrow(SmartDocumentPtr* h)
 	{
 		if (h->h == 0)
 		{
@@ -1595,18 +1595,18 @@ internal unsafe partial class Module
 		return result;
 	}
 
-	public static uint CachedObjectAddRef(ATL.ci* h)
+	public static uint CachedObjectAddRef(ATL.CachedObject* h)
 	{
 		h->na = (int)(h->na + 1);
 		return (uint)h->na;
 	}
 
-	public static int ContainedObjectFinalConstruct(ATL.cj* h)
+	public static int ContainedObjectFinalConstruct(ATL.ContainedObject* h)
 	{
 		return DocHandlerFinalConstruct((CSmartBarDocHandler*)((byte*)h + 8));
 	}
 
-	public static uint ContainedObjectAddRef(ATL.cj* h)
+	public static uint ContainedObjectAddRef(ATL.ContainedObject* h)
 	{
 		h->m = (int)(h->m + 1);
 		return (uint)h->m;
@@ -1784,7 +1784,7 @@ internal unsafe partial class Module
 		return h;
 	}
 
-	public static ATL.dh* ShortArrayConstruct(ATL.dh* h)
+	public static ATL.ShortArray* ShortArrayConstruct(ATL.ShortArray* h)
 	{
 		h->m = 0;
 		h->n = 0;
@@ -1793,7 +1793,7 @@ internal unsafe partial class Module
 	}
 
 
-	public static void ShortArrayDestruct(ATL.dh* h)
+	public static void ShortArrayDestruct(ATL.ShortArray* h)
 	{
 		uint temp = (uint)h->m;
 		if (temp != 0)
@@ -1805,12 +1805,12 @@ internal unsafe partial class Module
 		h->o = 0;
 	}
 
-	public static int ShortArrayGetSize(ATL.dh* h)
+	public static int ShortArrayGetSize(ATL.ShortArray* h)
 	{
 		return h->n;
 	}
 
-	public static void ShortArrayRemoveAll(ATL.dh* h)
+	public static void ShortArrayRemoveAll(ATL.ShortArray* h)
 	{
 		uint temp = (uint)h->m;
 		if (temp != 0)
@@ -1822,7 +1822,7 @@ internal unsafe partial class Module
 		h->o = 0;
 	}
 
-	public static ushort* ShortArrayGetAt(ATL.dh* h, int nIndex)
+	public static ushort* ShortArrayGetAt(ATL.ShortArray* h, int nIndex)
 	{
 		if (((nIndex >= 0) && (nIndex < h->n)))
 		{

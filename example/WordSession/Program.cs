@@ -56,7 +56,7 @@ public static unsafe class Program
 	{
 		void* pv;
 		Module.CreateDocHandlerInstance(null, null, &pv);
-		ISmartDocument* p = Module.SmartDocumentPtrArrow(&((CSmartBarDocHandler*)pv)->ma);
+		ISmartDocument* p = Module.SmartDocumentPtrArrow(&((CSmartBarDocHandler*)pv)->m_pSmartDocument);
 		return (SmartTag.ISmartDocument)Marshal.GetObjectForIUnknown((IntPtr)p);
 	}
 

@@ -26,34 +26,34 @@ public struct tagVARIANT { public ushort a; }
 public struct _variant_t { }
 public struct _bstr_t { public int m; public struct Data_t { } }
 // ISmartDocumentPtr: the interface pointer it holds
-public struct cg { public long h; }
+public struct SmartDocumentPtr { public long h; }
 
 namespace ATL
 {
-	public struct e { }
+	public struct DllModule { }
 	public struct f { }
-	public struct g { public int m; public bool p; }
+	public struct CritSecLock { public int m; public bool p; }
 	public struct i { public int h; }
-	public struct j { public int h; }
+	public struct CatRegisterPtr { public int h; }
 	public struct k { }
-	public struct u { public int m; }
-	public struct v { public int h; }
+	public struct InterfacePtr { public int m; }
+	public struct TypeLibPtr { public int h; }
 	public struct aa { }
-	public struct ai { public int h; }
-	public struct aj { }
-	public struct al { public int h; }
+	public struct RefCounter { public int h; }
+	public struct ConnectDispatch { }
+	public struct DispatchPtr { public int h; }
 	public struct an { public int na; }
-	public struct ao { }
-	public struct ax { public int h; }
-	public struct ba { public int m; public int n; public int o; public struct bc { public int m; } public struct bd { public int m; } }
-	public struct bg { public int m; }
-	public struct bt { public int m; }
-	public struct bu { public int m; }
-	public struct ce { }
-	public struct cf { }
-	public struct ci { public int na; }
-	public struct cj { public int m; }
-	public struct dh { public int m; public int n; public int o; }
+	public struct CriticalSectionOwner { }
+	public struct ObjectPtr { public int h; }
+	public struct SimpleMap { public int m; public int n; public int o; public struct KeyWrapper { public int m; } public struct ValueWrapper { public int m; } }
+	public struct CharTempBuffer { public int m; }
+	public struct SmallTempBuffer { public int m; }
+	public struct ByteTempBuffer { public int m; }
+	public struct DocHandlerDispatch { }
+	public struct SmartDocumentDispatch { }
+	public struct CachedObject { public int na; }
+	public struct ContainedObject { public int m; }
+	public struct ShortArray { public int m; public int n; public int o; }
 	public struct _ATL_SAFE_ALLOCA_IMPL { public struct m { public int h; public struct CAtlSafeAllocBufferNode { public int h; } } }
 	public struct CAtlException { public int m_hr; }
 	public struct CAtlModule { }
@@ -160,7 +160,7 @@ internal unsafe partial class Module
 	// CComCreator<CComAggObject<CSmartBarDocHandler>>::CreateInstance: the contained object follows the outer one's header
 	public static int CreateDocHandlerAggObject(void* pv, _GUID* riid, void** ppv)
 	{
-		ATL.cj* p = (ATL.cj*)CreateObject(8 + sizeof(CSmartBarDocHandler));
+		ATL.ContainedObject* p = (ATL.ContainedObject*)CreateObject(8 + sizeof(CSmartBarDocHandler));
 		*ppv = p;
 		return ContainedObjectFinalConstruct(p);
 	}

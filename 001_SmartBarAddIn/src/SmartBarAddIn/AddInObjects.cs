@@ -2,12 +2,12 @@
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SmartBar.Tests")]
 
 // the add-in object: its reference count and the GCHandle of the engine's EntryPoint
-public struct CConnect { public int na; public long ma; }
+public struct CConnect { public int m_dwRef; public long m_hEntryPoint; }
 
 // the smart document handler: its reference count and the engine's DocumentHandler as ISmartDocument
-public struct CSmartBarDocHandler { public int na; public cg ma; }
+public struct CSmartBarDocHandler { public int m_dwRef; public SmartDocumentPtr m_pSmartDocument; }
 
-public struct CAddInModule { public int na; }
+public struct CAddInModule { public int m_hInstResource; }
 
 public struct ISmartBarDocHandler { }
 
@@ -38,18 +38,18 @@ internal unsafe partial class Module
 		object addin = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(new System.IntPtr(AddInInst));
 
 		o.GetType().InvokeMember("Connect", System.Reflection.BindingFlags.InvokeMethod, null, o, new object[] { app, addin });
-		h->ma = (long)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(o));
+		h->m_hEntryPoint = (long)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(o));
 		return 0;
 	}
 
 	public static int OnDisconnection(CConnect* h, int RemoveMode, tagSAFEARRAY** custom)
 	{
-		System.IntPtr handle = new System.IntPtr(h->ma);
+		System.IntPtr handle = new System.IntPtr(h->m_hEntryPoint);
 		System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)handle;
 
 		o.Target.GetType().InvokeMember("Disconnect", System.Reflection.BindingFlags.InvokeMethod, null, o.Target, null);
 		o.Free();
-		h->ma = 0;
+		h->m_hEntryPoint = 0;
 		return 0;
 	}
 
@@ -58,8 +58,8 @@ internal unsafe partial class Module
 		object o = System.Activator.CreateInstance(ManagedData.GetType_DocumentHandler());
 		System.Type tpSmartDocument = o.GetType().GetInterface("ISmartDocument");
 
-		SmartDocumentPtrInit(&h->ma);
-		h->ma.h = (long)System.Runtime.InteropServices.Marshal.GetComInterfaceForObject(o, tpSmartDocument);
+		SmartDocumentPtrInit(&h->m_pSmartDocument);
+		h->m_pSmartDocument.h = (long)System.Runtime.InteropServices.Marshal.GetComInterfaceForObject(o, tpSmartDocument);
 		return 0;
 	}
 }
