@@ -831,7 +831,7 @@ internal unsafe partial class Module
 
 	public static uint ClassFactoryAddRef(ATL.an* h)
 	{
-		*&h->na = *&h->na + 1;
+		h->na++;
 		return (uint)h->na;
 	}
 
@@ -917,25 +917,25 @@ internal unsafe partial class Module
 
 	public static uint RefCounterDecrement(ATL.RefCounter* h)
 	{
-		h->h = (int)(h->h + -1);
+		h->h--;
 		return (uint)h->h;
 	}
 
 	public static uint DecrementCounter(int* h)
 	{
-		*h = *h + -1;
+		(*h)--;
 		return (uint)*h;
 	}
 
 	public static uint RefCounterIncrement(ATL.RefCounter* h)
 	{
-		h->h = (int)(h->h + 1);
+		h->h++;
 		return (uint)h->h;
 	}
 
 	public static uint IncrementCounter(int* h)
 	{
-		*h = *h + 1;
+		(*h)++;
 		return (uint)*h;
 	}
 
@@ -1597,7 +1597,7 @@ internal unsafe partial class Module
 
 	public static uint CachedObjectAddRef(ATL.CachedObject* h)
 	{
-		h->na = (int)(h->na + 1);
+		h->na++;
 		return (uint)h->na;
 	}
 
@@ -1608,7 +1608,7 @@ internal unsafe partial class Module
 
 	public static uint ContainedObjectAddRef(ATL.ContainedObject* h)
 	{
-		h->m = (int)(h->m + 1);
+		h->m++;
 		return (uint)h->m;
 	}
 
