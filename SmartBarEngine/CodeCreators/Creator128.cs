@@ -29,11 +29,11 @@ namespace SmartBarEngine.CodeCreators
             {
                 if (m_rgTables == null)
                 {
-                    construcnWeights();
+                    constructTables();
                 }
             }
         }
-        private void construcnWeights()
+        private void constructTables()
         {
             m_rgTables = new Hashtable[3];  // for A,B,C tables
             for (int i = 0; i < 3; i++)
