@@ -202,7 +202,7 @@ namespace SmartBarEngine.CodeCreators
         {
             if (!m_bUseTranslation)
             {
-                return strCode.ToUpper(System.Threading.Thread.CurrentThread.CurrentUICulture);
+                return strCode.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
             }
 
             return TranslateExtendedCode(strCode);

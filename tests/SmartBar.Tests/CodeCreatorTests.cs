@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Text;
+using System.Threading;
 using SmartBarEngine.CodeCreators;
 using SmartBarEngine.GraphicsElement;
 using Xunit;
@@ -61,6 +63,22 @@ public class CodeCreatorTests
 		string bars = "100101101101" + "0" + "100101001001" + "0" + "110101001011" + "0" + "100101001001" + "0"
 			+ "101101001011" + "0" + "100101101101";
 		Assert.Equal(bars, Modules(new Creator39("39e").TranslateCodeIntoGraphics("ab")));
+	}
+
+	[Fact]
+	public void Code39UpperCasesLowerCaseLettersInAnyCulture()
+	{
+		// Turkish upper-cases 'i' to a dotted capital I, which Code 39 has not
+		CultureInfo ui = Thread.CurrentThread.CurrentUICulture;
+		Thread.CurrentThread.CurrentUICulture = new CultureInfo("tr-TR");
+		try
+		{
+			Assert.Equal(Modules(new Creator39("39").TranslateCodeIntoGraphics("BIT")), Modules(new Creator39("39").TranslateCodeIntoGraphics("bit")));
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentUICulture = ui;
+		}
 	}
 
 	public static TheoryData<IBarCodeGraphicCreator, string, string> InvalidValues = new TheoryData<IBarCodeGraphicCreator, string, string>
