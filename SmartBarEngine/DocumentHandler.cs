@@ -213,15 +213,17 @@ namespace SmartBarEngine
 				case 3:
 					if(m_bec != null)
 					{
-						decimal dVal = decimal.Parse(Value, System.Globalization.CultureInfo.CurrentUICulture.NumberFormat);
-						m_bec.Width = (dVal < 0.2m) ? 0.2m : dVal;
+						decimal dVal;
+						if(decimal.TryParse(Value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentUICulture.NumberFormat, out dVal))
+							m_bec.Width = (dVal < 0.2m) ? 0.2m : dVal;
 					}
 					break;
 				case 4:
 					if(m_bec != null)
 					{
-						decimal mHeight = decimal.Parse(Value, System.Globalization.CultureInfo.CurrentUICulture.NumberFormat);
-						m_bec.Height = (mHeight < 0.2m) ? 0.2m : mHeight;
+						decimal mHeight;
+						if(decimal.TryParse(Value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentUICulture.NumberFormat, out mHeight))
+							m_bec.Height = (mHeight < 0.2m) ? 0.2m : mHeight;
 					}
 					break;
 			}
@@ -420,6 +422,8 @@ namespace SmartBarEngine
 		{
 			if(bDisposing)
 			{
+				m_app.XMLSelectionChange -= new Word.ApplicationEvents4_XMLSelectionChangeEventHandler(WordApp_XMLSelectionChange);
+				m_app.DocumentBeforeClose -= new Word.ApplicationEvents4_DocumentBeforeCloseEventHandler(WordApp_DocumentBeforeClose);
 				Marshal.ReleaseComObject(this.m_app);
 				Marshal.ReleaseComObject(this.m_doc);
 				if(this.m_bec != null)

@@ -75,6 +75,23 @@ public unsafe class AddInTests
 	}
 
 	[Fact]
+	public void ADisposedDocumentHandlerDrawsNoBarcodeEntered()
+	{
+		Word.Application app = new Word.Application();
+		DocumentHandler handler = new DocumentHandler();
+		handler.SmartDocInitialize("Word.Application", app.ActiveDocument, "", "");
+		// Dispose's Marshal.ReleaseComObject takes no stand-in object
+		Assert.Throws<ArgumentException>(() => handler.Dispose());
+		object oMissing = Missing.Value;
+		app.ActiveDocument.Range(0, 0).InsertXML("<BarCode xmlns='" + BarCodeElement.C_SMARTBARNAMESPACE + "' value='XY' codetype='128' image_valid='false'/>", ref oMissing);
+		Word.XMLNode nd = app.ActiveDocument.XMLNodes[1];
+
+		SmartBarWord.NoErrorShown(() => nd.Range.Select());
+
+		Assert.Equal("false", SmartBarWord.Attr(nd, "image_valid"));
+	}
+
+	[Fact]
 	public void LeavingAChangedBarcodeDrawsItAgain()
 	{
 		SmartBarWord word = new SmartBarWord();

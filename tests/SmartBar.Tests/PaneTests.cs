@@ -65,6 +65,7 @@ public class PaneTests
 		Word.XMLNode nd = word.CreateBarcode("ABC", 0, 3);
 		word.Pane.SetText(3, Number(5m));
 		word.Pane.SetText(4, Number(1.5m));
+		word.Pane.SetText(3, "");		// no number: the width stays
 		word.Pane.Click(5);
 
 		SmartBarWord.AssertSize(nd, 5.0, 1.5);
