@@ -87,12 +87,13 @@ namespace SmartBarEngine
 
 			static public object LoadBitmapFromResource(string strResourceName)
 			{
-				Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("SmartBarEngine.resources." + strResourceName);
-				Bitmap bmp = new Bitmap(s);
-				object picButtonImage = AxHost.GetIPictureDispFromPicture(bmp);
-				s.Close();
+				using(Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("SmartBarEngine.resources." + strResourceName))
+				using(Bitmap bmp = new Bitmap(s))
+				{
+					object picButtonImage = AxHost.GetIPictureDispFromPicture(bmp);
 
-				return picButtonImage;
+					return picButtonImage;
+				}
 			}
 		}
 
